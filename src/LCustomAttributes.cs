@@ -1,6 +1,5 @@
 using System;
 using Calbelia.Pen.Utils ; 
-using Calbelia.Pen.Exception ; 
 
 
 namespace Calbelia.Pen.Document

@@ -818,6 +818,33 @@ namespace Calbelia.Pen.Document
 		}
 
 		/// <summary>
+		/// extracts the editable embedded tags from a document file
+		/// </summary>
+		/// <param name="fileName">a serialized document file</param>
+		/// <param name="activity">activity</param>
+		/// <param name="marked">done box checked</param>
+		/// <param name="subject">subject</param>
+		/// <param name="to">reminder box checked</param>
+		/// <param name="toRecipients">to recipients</param>
+		/// <param name="replyBy">to-do due date</param>
+		/// <param name="mailTime">calendar start time</param>
+		/// <param name="remindUser">calendar end time</param>
+		public static void GetEditableEmbeddedTags(string fileName, out RuleConst.ActivityEnum activity, out bool marked, out string subject, out bool to,
+			out string toRecipients, out DateTime replyBy, out DateTime mailTime, out DateTime remindUser)
+		{
+			// A file that can't be read gives an empty tree, whose getters return their defaults.
+			LEditableEmbeddedTags tags = new LDocument( fileName ).EditableEmbeddedTags;
+			activity = tags.Activity;
+			marked = tags.Done;
+			subject = tags.Subject;
+			to = tags.Reminder;
+			toRecipients = tags.To;
+			replyBy = tags.ToDoDueDate;
+			mailTime = tags.CalendarStartTime;
+			remindUser = tags.CalendarEndTime;
+		}
+
+		/// <summary>
 		/// check if an editable embedded tag has the same subject, or has the same To, or 
 		/// check criteria is satisfied.
 		/// </summary>

@@ -131,9 +131,7 @@ namespace Calbelia.Pen.Document
 		{
 			get
 			{
-				// Segment is multiplied as an Int64 only after the int product, so a large Segment
-				// can overflow before widening.
-				Int64 result = (Int64)this.Shelf + this.Segment*1000;
+				Int64 result = (Int64)this.Shelf + (Int64)this.Segment*1000;
 				result = this.Book + result*1000;
 				result = this.Page + result*1000;
 				return result;

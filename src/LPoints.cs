@@ -154,6 +154,21 @@ namespace Calbelia.Pen.Document
 			}
 		}
 		#endregion
+		#region Translate
+		/// <summary>Moves every point by the given offsets; the forces are kept.</summary>
+		/// <param name="deltaX">Offset added to each x coordinate.</param>
+		/// <param name="deltaY">Offset added to each y coordinate.</param>
+		public void Translate(float deltaX, float deltaY)
+		{
+			float[] xCoords = this.XCoords;
+			float[] yCoords = this.YCoords;
+			for (int i = 0; i < xCoords.GetLength(0); i++)
+				xCoords[i] += deltaX;
+			for (int i = 0; i < yCoords.GetLength(0); i++)
+				yCoords[i] += deltaY;
+			Add(xCoords, yCoords, this.Forces);
+		}
+		#endregion
 
 		/// <summary>Initialize LPoints</summary>
 		/// <remarks>Sets the folowing subnodes :
