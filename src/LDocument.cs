@@ -197,7 +197,7 @@ namespace Calbelia.Pen.Document
 							max[i] = la;
 						// Zero counts as "not yet set", so a stroke interval that really starts at
 						// zero never becomes the minimum.
-						if (min == 0 || fi < min)
+						if (fi != 0 && (min == 0 || fi < min))
 							min = fi;
 					}
 				}

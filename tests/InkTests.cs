@@ -150,6 +150,7 @@ namespace Calbelia.Pen.Document.Tests
 			TestFiles.AddInk(first, "a", 172800);
 			TestFiles.AddInk(second, "a", 86400);
 			TestFiles.AddInk(second, "b", 259200);
+			second.Areas.Add("c");
 
 			doc.UpdateTimeStampsAfterChangingStrokes();
 
