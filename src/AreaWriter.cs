@@ -153,10 +153,10 @@ namespace Calbelia.Pen.Document
 					StreamReader strmReader = new StreamReader(m_memStream, Encoding.UTF8);
 					strAreaTemp = strmReader.ReadToEnd();
 
-					// The first and last "Strokes" mark the open and close tags; the substring
-					// between them, prefixed with "<" and suffixed with "Strokes>", rebuilds just
-					// the Strokes element.
-					int startingIndex = strAreaTemp.IndexOf("Strokes");
+					// The first "<Strokes" and the last "Strokes" mark the open and close tags, so a
+					// name holding "Strokes" is passed over; the substring between them, prefixed
+					// with "<" and suffixed with "Strokes>", rebuilds just the Strokes element.
+					int startingIndex = strAreaTemp.IndexOf("<Strokes") + 1;
 					int endingIndex = strAreaTemp.LastIndexOf("Strokes");
 					if (startingIndex != endingIndex)
 					{
@@ -177,11 +177,11 @@ namespace Calbelia.Pen.Document
 				}
 				catch
 				{
+					index = -1;
 				}
 			}
 
-			// The index is returned even when storing the strokes failed, since errors in the try
-			// are ignored.
+			// -1 tells that the area could not be added or its strokes could not be stored.
 			return index;
 		}
 	}

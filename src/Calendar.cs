@@ -47,11 +47,13 @@ namespace Calbelia.Pen.Document {
 					string[] n = { "startam", "startpm" };
 					// The am/pm marks only apply when both boxes are on the paper; the more
 					// recently marked box wins. A pm mark adds 12 only below 12, so 12 pm stays 12
-					// and 3 pm becomes 15.
+					// and 3 pm becomes 15; an am mark turns 12 into 0.
 					if (m_doc.Paper.Areas.Area(n[0]).Exists() && m_doc.Paper.Areas.Area(n[1]).Exists()) {
 						string r = m_doc.Paper.Areas.GetLastModified(n);
 						if (r == "startpm" && hour < 12)
 							hour += 12;
+						if (r == "startam" && hour == 12)
+							hour = 0;
 					}
 
 					// An impossible time falls back to midnight while keeping the date, rather
@@ -86,6 +88,8 @@ namespace Calbelia.Pen.Document {
 						string r = m_doc.Paper.Areas.GetLastModified(n);
 						if (r == "endpm" && hour < 12)
 							hour += 12;
+						if (r == "endam" && hour == 12)
+							hour = 0;
 					}
 
 					if (hour < 0 || hour > 23 || minute < 0 || minute > 59) {

@@ -707,6 +707,7 @@ namespace Calbelia.Pen.Document
 					area.X + (area.Width - imgSize.Width)/2, 
 					area.Y + (area.Height - imgSize.Height)/2, 
 					imgSize.Width, imgSize.Height);
+				backgroundImage.Dispose();
 			}
 		}
 

@@ -87,9 +87,9 @@ namespace Calbelia.Pen.Document
 		/// <param name="format">Preview format of the file.</param>
 		public void LoadFile (string fileName, Utils.DocumentConst.PreviewFormat format)
 		{
-			try
+			// A missing or unreadable file throws to the caller; the stream is closed either way.
+			using (FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
 			{
-				FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
 				long size = fs.Length;
 				// The whole file is read into memory at once; the cast to int limits it to
 				// int.MaxValue bytes.
@@ -103,9 +103,7 @@ namespace Calbelia.Pen.Document
 				{
 					Base64Content = Convert.ToBase64String(fsCont, 0, (int)size);
 				}
-				fs.Close();
 			}
-			catch(Exception) {}
 		}
 		#endregion
 

@@ -118,7 +118,7 @@ namespace Calbelia.Pen.Document
 		}
 
 		/// <summary>
-		/// Replaces all stored points rather than appending to them.
+		/// Appends the points to those already stored.
 		/// </summary>
 		public void Add (float[] xCoords, float[] yCoords, byte[] forces)
 		{
@@ -140,14 +140,21 @@ namespace Calbelia.Pen.Document
 						yCoordsStr[i] = Convert.ToString(yCoords[i], Calbelia.Pen.Utils.LResManager.InternalFormat);
 						forcesStr[i]  = Convert.ToString(forces[i], Calbelia.Pen.Utils.LResManager.InternalFormat);
 					}
+					// New points go after the stored ones; empty arrays leave them as they are.
 					string node = m_path+"/"+XCOORDS_SUBPATH;
 					string text = string.Join(COORDINATE_SEPARATOR.ToString(), xCoordsStr);
+					if (count > 0)
+						text = (m_tree.GetNodeText(node) + COORDINATE_SEPARATOR + text).TrimEnd(COORDINATE_SEPARATOR);
 					m_tree.SetNodeText(node, text);
 					node = m_path+"/"+YCOORDS_SUBPATH;
 					text = string.Join(COORDINATE_SEPARATOR.ToString(), yCoordsStr);
+					if (count > 0)
+						text = (m_tree.GetNodeText(node) + COORDINATE_SEPARATOR + text).TrimEnd(COORDINATE_SEPARATOR);
 					m_tree.SetNodeText(node, text);
 					node = m_path+"/"+FORCES_SUBPATH;
 					text = string.Join(COORDINATE_SEPARATOR.ToString(), forcesStr);
+					if (count > 0)
+						text = (m_tree.GetNodeText(node) + COORDINATE_SEPARATOR + text).TrimEnd(COORDINATE_SEPARATOR);
 					m_tree.SetNodeText(node, text);
 				}
 				catch {}
@@ -166,6 +173,8 @@ namespace Calbelia.Pen.Document
 				xCoords[i] += deltaX;
 			for (int i = 0; i < yCoords.GetLength(0); i++)
 				yCoords[i] += deltaY;
+			// Emptying X makes Count 0, so Add writes the moved points in place of the old ones.
+			m_tree.SetNodeText(m_path+"/"+XCOORDS_SUBPATH, string.Empty);
 			Add(xCoords, yCoords, this.Forces);
 		}
 		#endregion

@@ -120,9 +120,8 @@ namespace Calbelia.Pen.Document
 					{
 						end = v;
 					}
-					// 0 acts as "not set yet", so a stroke at exactly 0 s is replaced by any later
-					// stroke.
-					if (start == 0 || v < start)
+					// The first stroke sets the start; later ones can only lower it.
+					if (i == 0 || v < start)
 					{
 						start = v;
 					}

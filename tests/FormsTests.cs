@@ -40,6 +40,7 @@ namespace Calbelia.Pen.Document.Tests
 			Assert.Equal(DocumentConst.PreviewFormat.BMP, image.Format);
 			Assert.Equal(Convert.ToBase64String(bytes), image.Base64Content);
 			Assert.Equal(bytes, image.BinaryContent);
+			Assert.ThrowsAny<IOException>(() => image.LoadFile(TestFiles.NewFile("missing.bmp"), DocumentConst.PreviewFormat.BMP));
 		}
 
 		private static LDocument FormDocument()
@@ -85,6 +86,8 @@ namespace Calbelia.Pen.Document.Tests
 
 			doc.Paper.Areas.Area("startam").Last = 3;
 			Assert.Equal(new DateTime(2025, 12, 24, 3, 15, 0), calendar.StartTime);
+			doc.Icr.Fields.Field("starthour").Text = "12";
+			Assert.Equal(new DateTime(2025, 12, 24, 0, 15, 0), calendar.StartTime);
 		}
 
 		[Fact]

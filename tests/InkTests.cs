@@ -24,11 +24,12 @@ namespace Calbelia.Pen.Document.Tests
 			first.Add(new float[] { 1.5f, 2 }, new float[] { 3, 4 }, new byte[] { 10, 20 });
 			area.Strokes[1].Points.Add(new float[] { 5, 6, 7 }, new float[] { 8, 9, 10 }, new byte[] { 30, 40, 50 });
 			first.Add(new float[] { 9 }, new float[] { 9, 9 }, new byte[] { 9 });
+			first.Add(new float[] { 2.5f }, new float[] { 5 }, new byte[] { 15 });
 
-			Assert.Equal(2, first.Count);
-			Assert.Equal(new float[] { 1.5f, 2 }, first.XCoords);
-			Assert.Equal(new float[] { 3, 4 }, first.YCoords);
-			Assert.Equal(new byte[] { 10, 20 }, first.Forces);
+			Assert.Equal(3, first.Count);
+			Assert.Equal(new float[] { 1.5f, 2, 2.5f }, first.XCoords);
+			Assert.Equal(new float[] { 3, 4, 5 }, first.YCoords);
+			Assert.Equal(new byte[] { 10, 20, 15 }, first.Forces);
 
 			LStrokes strokes = area.Strokes;
 			Assert.Equal(2, strokes.Count);
@@ -92,13 +93,13 @@ namespace Calbelia.Pen.Document.Tests
 		{
 			LDocument doc = new LDocument();
 			LLayer layer = doc.Layers[doc.Layers.Add()];
-			AreaWriter writer = new AreaWriter("pen");
+			AreaWriter writer = new AreaWriter("Strokes pen");
 			writer.AddStroke(100, 10, 250, new float[] { 1, 2 }, new float[] { 3, 4 }, new byte[] { 5, 6 });
 			writer.AddStroke(200, 11, 0, new float[] { 7 }, new float[] { 8 }, new byte[] { 9 });
 			Assert.Equal(0, writer.Add(layer));
-			Assert.Equal(2, layer.Areas.Area("pen").Strokes.Count);
+			Assert.Equal(2, layer.Areas.Area("Strokes pen").Strokes.Count);
 
-			AreaReader reader = new AreaReader(layer.Areas.Area("pen"));
+			AreaReader reader = new AreaReader(layer.Areas.Area("Strokes pen"));
 			int duration, startS, startMS;
 			float[] x, y;
 			byte[] f;
