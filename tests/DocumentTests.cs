@@ -8,7 +8,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J1, J13 and J14: documents saved to files, reopened, read quickly and previewed.
+	/// Documents saved to files, reopened, read quickly and previewed.
 	/// </summary>
 	public class DocumentTests
 	{

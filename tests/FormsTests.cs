@@ -6,7 +6,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J11, J12 and J15: recognition results, the preview image and the forms read from them.
+	/// Recognition results, the preview image and the forms read from them.
 	/// </summary>
 	public class FormsTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J10: the history's times and its last five actions.
+	/// The history's times and its last five actions.
 	/// </summary>
 	public class HistoryTests
 	{

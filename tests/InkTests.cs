@@ -4,7 +4,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J5 to J9: ink in layers, areas, strokes and points, and what is computed from it.
+	/// Ink in layers, areas, strokes and points, and what is computed from it.
 	/// </summary>
 	public class InkTests
 	{

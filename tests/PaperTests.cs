@@ -5,7 +5,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J2, J3 and J4: the paper's identity, areas and custom attributes.
+	/// The paper's identity, areas and custom attributes.
 	/// </summary>
 	public class PaperTests
 	{

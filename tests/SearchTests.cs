@@ -6,7 +6,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J17: searching saved documents in a folder tree.
+	/// Searching saved documents in a folder tree.
 	/// </summary>
 	public class SearchTests
 	{

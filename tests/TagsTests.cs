@@ -5,7 +5,7 @@ using Xunit;
 namespace Calbelia.Pen.Document.Tests
 {
 	/// <summary>
-	/// J16: the editable embedded tags.
+	/// The editable embedded tags.
 	/// </summary>
 	public class TagsTests
 	{
