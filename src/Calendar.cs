@@ -44,15 +44,15 @@ namespace Calbelia.Pen.Document {
 					int hour	= Convert.ToInt32(m_doc.Icr.Fields.Field("starthour").Text, LResManager.InternalFormat);
 					int minute	= Convert.ToInt32(m_doc.Icr.Fields.Field("startminute").Text, LResManager.InternalFormat);
 
-					string[] n = { "startam", "startpm" };
+					string[] names = { "startam", "startpm" };
 					// The am/pm marks only apply when both boxes are on the paper; the more
 					// recently marked box wins. A pm mark adds 12 only below 12, so 12 pm stays 12
 					// and 3 pm becomes 15; an am mark turns 12 into 0.
-					if (m_doc.Paper.Areas.Area(n[0]).Exists() && m_doc.Paper.Areas.Area(n[1]).Exists()) {
-						string r = m_doc.Paper.Areas.GetLastModified(n);
-						if (r == "startpm" && hour < 12)
+					if (m_doc.Paper.Areas.Area(names[0]).Exists() && m_doc.Paper.Areas.Area(names[1]).Exists()) {
+						string lastMarked = m_doc.Paper.Areas.GetLastModified(names);
+						if (lastMarked == "startpm" && hour < 12)
 							hour += 12;
-						if (r == "startam" && hour == 12)
+						if (lastMarked == "startam" && hour == 12)
 							hour = 0;
 					}
 
@@ -83,12 +83,12 @@ namespace Calbelia.Pen.Document {
 
 					// Same rules as StartTime, using the end am/pm boxes; the end time shares the
 					// start date.
-					string[] n = { "endam", "endpm" };
-					if (m_doc.Paper.Areas.Area(n[0]).Exists() && m_doc.Paper.Areas.Area(n[1]).Exists()) {
-						string r = m_doc.Paper.Areas.GetLastModified(n);
-						if (r == "endpm" && hour < 12)
+					string[] names = { "endam", "endpm" };
+					if (m_doc.Paper.Areas.Area(names[0]).Exists() && m_doc.Paper.Areas.Area(names[1]).Exists()) {
+						string lastMarked = m_doc.Paper.Areas.GetLastModified(names);
+						if (lastMarked == "endpm" && hour < 12)
 							hour += 12;
-						if (r == "endam" && hour == 12)
+						if (lastMarked == "endam" && hour == 12)
 							hour = 0;
 					}
 
@@ -111,40 +111,40 @@ namespace Calbelia.Pen.Document {
 		/// is false. The am/pm boxes are not checked.
 		/// </summary>
 		internal bool StartEndDateTimesChanged() {
-			bool b = false;
+			bool changed = false;
 
-			int n = m_doc.Layers.Count;
-			if (n > 0) {
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("startmonth");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0) {
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("startmonth");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("startday");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("startday");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("startyear");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("startyear");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("starthour");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("starthour");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("startminute");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("startminute");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("endhour");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("endhour");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
-				if (!b) {
-					LArea a = m_doc.Layers[n-1].Areas.Area("endminute");
-					if (a.Exists()) b = a.Strokes.Count > 0;
+				if (!changed) {
+					LArea area = m_doc.Layers[nLayers-1].Areas.Area("endminute");
+					if (area.Exists()) changed = area.Strokes.Count > 0;
 				}
 			}
-			return b;
+			return changed;
 		}
 
 		public string Subject {
@@ -157,14 +157,14 @@ namespace Calbelia.Pen.Document {
 		/// True only if the newest layer holds strokes in the subject box; false with no layers.
 		/// </summary>
 		internal bool SubjectChanged() {
-			bool b = false;
+			bool changed = false;
 
-			int n = m_doc.Layers.Count;
-			if (n > 0) {
-				LArea a = m_doc.Layers[n-1].Areas.Area("subject");
-				if (a.Exists()) b = a.Strokes.Count > 0;
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0) {
+				LArea area = m_doc.Layers[nLayers-1].Areas.Area("subject");
+				if (area.Exists()) changed = area.Strokes.Count > 0;
 			}
-			return b;
+			return changed;
 		}
 
 		public bool ReminderIsChecked {
@@ -176,14 +176,14 @@ namespace Calbelia.Pen.Document {
 		}
 
 		internal bool ReminderChanged() {
-			bool b = false;
+			bool changed = false;
 
-			int n = m_doc.Layers.Count;
-			if (n > 0) {
-				LArea a = m_doc.Layers[n-1].Areas.Area("reminder");
-				if (a.Exists()) b = a.Strokes.Count > 0;
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0) {
+				LArea area = m_doc.Layers[nLayers-1].Areas.Area("reminder");
+				if (area.Exists()) changed = area.Strokes.Count > 0;
 			}
-			return b;
+			return changed;
 		}
 
 	}

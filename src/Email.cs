@@ -21,7 +21,7 @@ namespace Calbelia.Pen.Document
 		}
 		internal bool ToChanged()
 		{
-			bool done = false;
+			bool changed = false;
 			
 			// A change counts only when the newest layer, the last index, has strokes in the named
 			// area; older layers are ignored.
@@ -31,10 +31,10 @@ namespace Calbelia.Pen.Document
 				LArea area = m_doc.Layers[nLayers-1].Areas.Area("to");
 				if (area.Exists())
 				{
-					done = (area.Strokes.Count > 0);
+					changed = (area.Strokes.Count > 0);
 				}
 			}
-			return done;
+			return changed;
 		}
 		public string Subject
 		{
@@ -42,17 +42,17 @@ namespace Calbelia.Pen.Document
 		}
 		internal bool SubjectChanged()
 		{
-			bool done = false;
+			bool changed = false;
 			int nLayers = m_doc.Layers.Count;
 			if (nLayers > 0)
 			{
 				LArea area = m_doc.Layers[nLayers-1].Areas.Area("subject");
 				if (area.Exists())
 				{
-					done = (area.Strokes.Count > 0);
+					changed = (area.Strokes.Count > 0);
 				}
 			}
-			return done;
+			return changed;
 		}
 		public string To2
 		{

@@ -175,7 +175,7 @@ namespace Calbelia.Pen.Document
 
 			// One maximum per paper area, indexed in the same order as Paper.GetAreas(); an area
 			// with no strokes on any layer keeps zero.
-			decimal[] max = new decimal[(int)Paper.Areas.Count]; 
+			decimal[] max = new decimal[(int)Paper.Areas.Count];
 			decimal min = 0;
 
 			string[] areas = Paper.GetAreas();
@@ -590,7 +590,7 @@ namespace Calbelia.Pen.Document
 		/// <summary>
 		/// Gets the document preview from a document file.
 		/// </summary>
-		public static DocumentConst.PreviewFormat GetPreview(string FileName, out Image previewImage)
+		public static DocumentConst.PreviewFormat GetPreview(string fileName, out Image previewImage)
 		{
 			DocumentConst.PreviewFormat format = DocumentConst.PreviewFormat.NONE;
 			previewImage = null;
@@ -601,7 +601,7 @@ namespace Calbelia.Pen.Document
 				
 				try
 				{
-					reader = new XmlTextReader( FileName );
+					reader = new XmlTextReader( fileName );
 					reader.XmlResolver = null;
 					reader.WhitespaceHandling = WhitespaceHandling.None;
 					bool higherNodeCrossed = false;
@@ -825,24 +825,24 @@ namespace Calbelia.Pen.Document
 		/// <param name="activity">activity</param>
 		/// <param name="marked">done box checked</param>
 		/// <param name="subject">subject</param>
-		/// <param name="to">reminder box checked</param>
+		/// <param name="reminder">reminder box checked</param>
 		/// <param name="toRecipients">to recipients</param>
-		/// <param name="replyBy">to-do due date</param>
-		/// <param name="mailTime">calendar start time</param>
-		/// <param name="remindUser">calendar end time</param>
-		public static void GetEditableEmbeddedTags(string fileName, out RuleConst.ActivityEnum activity, out bool marked, out string subject, out bool to,
-			out string toRecipients, out DateTime replyBy, out DateTime mailTime, out DateTime remindUser)
+		/// <param name="toDoDueDate">to-do due date</param>
+		/// <param name="calendarStartTime">calendar start time</param>
+		/// <param name="calendarEndTime">calendar end time</param>
+		public static void GetEditableEmbeddedTags(string fileName, out RuleConst.ActivityEnum activity, out bool marked, out string subject, out bool reminder,
+			out string toRecipients, out DateTime toDoDueDate, out DateTime calendarStartTime, out DateTime calendarEndTime)
 		{
 			// A file that can't be read gives an empty tree, whose getters return their defaults.
 			LEditableEmbeddedTags tags = new LDocument( fileName ).EditableEmbeddedTags;
 			activity = tags.Activity;
 			marked = tags.Done;
 			subject = tags.Subject;
-			to = tags.Reminder;
+			reminder = tags.Reminder;
 			toRecipients = tags.To;
-			replyBy = tags.ToDoDueDate;
-			mailTime = tags.CalendarStartTime;
-			remindUser = tags.CalendarEndTime;
+			toDoDueDate = tags.ToDoDueDate;
+			calendarStartTime = tags.CalendarStartTime;
+			calendarEndTime = tags.CalendarEndTime;
 		}
 
 		/// <summary>
@@ -863,18 +863,18 @@ namespace Calbelia.Pen.Document
 			RuleConst.ActivityEnum activity;
 			bool marked;
 			string subject;
-			bool to;
+			bool reminder;
 			string toRecipients;
- 			DateTime replyBy; 
-			DateTime mailTime; 
-			DateTime remindUser;
+ 			DateTime toDoDueDate; 
+			DateTime calendarStartTime; 
+			DateTime calendarEndTime;
 
 			// The search text is escaped, so it is matched literally as a case-insensitive
 			// substring; an empty string matches every subject.
 			Regex subjectPattern = new Regex(".*" + Regex.Escape(subjectString.ToLower()) + ".*");
 			Regex toPattern = new Regex(".*" + Regex.Escape(toString.ToLower()) + ".*");
 
-			GetEditableEmbeddedTags( fileName , out activity , out marked , out subject , out to , out toRecipients , out replyBy , out mailTime , out remindUser);
+			GetEditableEmbeddedTags( fileName , out activity , out marked , out subject , out reminder , out toRecipients , out toDoDueDate , out calendarStartTime , out calendarEndTime);
 					
 			if (found)
 			{
@@ -1008,9 +1008,9 @@ namespace Calbelia.Pen.Document
 			DateTime critMaxModificationDate, string critPenId)
 		{
 			StringCollection files = new StringCollection();
-			char [] searchDir = new char[] {' '};
+			char [] trimChars = new char[] {' '};
 			// Only trailing spaces are removed; a trailing path separator is kept.
-			string dir = dirPath.TrimEnd(searchDir);
+			string dir = dirPath.TrimEnd(trimChars);
 			Search(ref files, dir, critNamePattern, critActivities, subjectString, toString, critStatus,
 				critMinDownloadDate, critMaxDownloadDate, critMinCreationDate, critMaxCreationDate,
 				critMinModificationDate, critMaxModificationDate, critPenId);
@@ -1071,8 +1071,8 @@ namespace Calbelia.Pen.Document
 
 				// Recurse into subdirectories of this directory
 				string [] subDirs = Directory.GetDirectories(dirPath, "*");
-				foreach(string sudDir in subDirs)
-					Search(ref files, sudDir, critNamePattern, critActivities, subjectString, toString, critStatus,
+				foreach(string subDir in subDirs)
+					Search(ref files, subDir, critNamePattern, critActivities, subjectString, toString, critStatus,
 						critMinDownloadDate, critMaxDownloadDate, critMinCreationDate, critMaxCreationDate, 
 						critMinModificationDate, critMaxModificationDate, critPenId);
 			}

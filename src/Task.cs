@@ -55,13 +55,13 @@ namespace Calbelia.Pen.Document
 			// Take the input form into account
 			bool changed = false;
 			// Only the most recent layer counts; earlier layers are ignored.
-			int l = m_doc.Layers.Count;
-			if (l > 0)
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0)
 			{
 				// Stops at the first of month, day and year that has strokes in the last layer.
 				if (!changed)
 				{
-					LArea area = m_doc.Layers[l - 1].Areas.Area("duemonth");
+					LArea area = m_doc.Layers[nLayers - 1].Areas.Area("duemonth");
 					if (area.Exists())
 					{
 						changed = area.Strokes.Count > 0;
@@ -69,7 +69,7 @@ namespace Calbelia.Pen.Document
 				}
 				if (!changed)
 				{
-					LArea area = m_doc.Layers[l - 1].Areas.Area("dueday");
+					LArea area = m_doc.Layers[nLayers - 1].Areas.Area("dueday");
 					if (area.Exists())
 					{
 						changed = area.Strokes.Count > 0;
@@ -77,7 +77,7 @@ namespace Calbelia.Pen.Document
 				}
 				if (!changed)
 				{
-					LArea area = m_doc.Layers[l - 1].Areas.Area("dueyear");
+					LArea area = m_doc.Layers[nLayers - 1].Areas.Area("dueyear");
 					if (area.Exists())
 					{
 						changed = area.Strokes.Count > 0;
@@ -106,10 +106,10 @@ namespace Calbelia.Pen.Document
 		{
 			// Take the input form into account
 			bool changed = false;
-			int l = m_doc.Layers.Count;
-			if (l > 0)
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0)
 			{
-				LArea area = m_doc.Layers[l - 1].Areas.Area("subject");
+				LArea area = m_doc.Layers[nLayers - 1].Areas.Area("subject");
 				if (area.Exists())
 				{
 					changed = area.Strokes.Count > 0;
@@ -139,10 +139,10 @@ namespace Calbelia.Pen.Document
 		{
 			// Take the input form into account
 			bool changed = false;
-			int l = m_doc.Layers.Count;
-			if (l > 0)
+			int nLayers = m_doc.Layers.Count;
+			if (nLayers > 0)
 			{
-				LArea area = m_doc.Layers[l - 1].Areas.Area("reminder");
+				LArea area = m_doc.Layers[nLayers - 1].Areas.Area("reminder");
 				if (area.Exists())
 				{
 					changed = area.Strokes.Count > 0;
