@@ -56,8 +56,7 @@ namespace Calbelia.Pen.Document
 		{
 			string t_fullpath;
 			// Count counts every child node of this path, not only Action elements.
-			int index = Count;
-			int newCount = index;
+			int newCount = Count;
 			int nbToDelete;
 			/* keep at most 5 actions: delete the oldest node(s) to make room for the new one */
 			if (newCount > NB_MAX_ACTIONS - 1)

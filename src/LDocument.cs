@@ -175,7 +175,7 @@ namespace Calbelia.Pen.Document
 
 			// One maximum per paper area, indexed in the same order as Paper.GetAreas(); an area
 			// with no strokes on any layer keeps zero.
-			decimal[] max = new decimal[(int)Paper.Areas.Count];
+			decimal[] max = new decimal[Paper.Areas.Count];
 			decimal min = 0;
 
 			string[] areas = Paper.GetAreas();

@@ -131,7 +131,7 @@ namespace Calbelia.Pen.Document
 		{
 			get
 			{
-				Int64 result = (Int64)this.Shelf + (Int64)this.Segment*1000;
+				Int64 result = this.Shelf + (Int64)this.Segment*1000;
 				result = this.Book + result*1000;
 				result = this.Page + result*1000;
 				return result;
