@@ -40,18 +40,8 @@ namespace Calbelia.Pen.Document
 		}
 		public LCustomAttribute CustAttrib(string name) { 
 			// Looks up by name; if several entries share a name, the match is left to the tree.
-			string subpath = string.Format("{0}/{1}[@{2}={3}]", m_path, CUSTOM_ATTRIB_SUBPATH, LCustomAttribute.NAME_SUBPATH, XPathLiteral(name)) ; 
+			string subpath = string.Format("{0}/{1}[@{2}={3}]", m_path, CUSTOM_ATTRIB_SUBPATH, LCustomAttribute.NAME_SUBPATH, ToXPathLiteral(name)) ; 
 			return new LCustomAttribute(ref m_tree, subpath) ; 
-		}
-		/// <summary>
-		/// Quotes a string as an XPath literal. A string holding both quote kinds is split with
-		/// concat, so a'b"c becomes concat('a',"'",'b"c'). Null becomes an empty literal.
-		/// </summary>
-		private static string XPathLiteral(string s) { 
-			if (s == null) return "''" ; 
-			if (s.IndexOf('\'') < 0) return "'" + s + "'" ; 
-			if (s.IndexOf('"') < 0) return "\"" + s + "\"" ; 
-			return "concat('" + s.Replace("'", "',\"'\",'") + "')" ; 
 		}
 		public int Add(string name, string val) { 
 			// The count is taken before the new element is created, so it is both the new entry's
