@@ -72,7 +72,7 @@ namespace Calbelia.Pen.Document
 			// The name attribute is created empty and is set later by the caller, as
 			// LIcrFields.Add does.
 			m_tree.CreateTextAttribute(m_path, NAME_SUBPATH, string.Empty);
-			m_tree.CreateElement(m_path, "Text");
+			m_tree.CreateElement(m_path, TEXT_SUBPATH);
 		}
 	}
 }

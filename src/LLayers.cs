@@ -59,7 +59,7 @@ namespace Calbelia.Pen.Document
 		{
 			get
 			{
-				string node = string.Format("{0}/Layer[position()={1}]", m_path, index+1);
+				string node = string.Format("{0}/{1}[position()={2}]", m_path, LAYER_SUBPATH, index+1);
 				return new LLayer(ref m_tree, node);
 			}
 		}
